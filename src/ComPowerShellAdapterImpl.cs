@@ -3,7 +3,7 @@ using System.Management.Automation.Runspaces;
 
 namespace ComPowerShellAdapterLib
 {
-    class ComPowerShellAdapterImpl : IComPowerShellAdapter, IDisposable
+    class ComPowerShellAdapterImpl : IComPowerShellSession, IDisposable
     {
         #region Constructor, Destructor and Dispose
 
@@ -39,8 +39,8 @@ namespace ComPowerShellAdapterLib
             EnsureNotDisposed();
             EnsureInitialized();
 
-            // Each pipeline gets this object's runspace, which Close or Dispose later releases.
-            return new ComPowerShellPipeline(RunspaceInstance);
+            // Each pipeline runs in this object's runspace, which Close or Dispose later releases.
+            return new ComPowerShellPipeline(RunspaceInstance.CreatePipeline());
         }
 
         public void Close()

@@ -24,8 +24,9 @@ namespace ComPowerShellAdapterLib
 
         public void AddParameterWithoutValue(string name)
         {
-            // No value is given, which suits switch parameters.
-            CommandInstance.Parameters.Add(new CommandParameter(name));
+            // A name alone would reach the command with a null value, which leaves a switch off, so
+            // the switch is passed as present.
+            CommandInstance.Parameters.Add(new CommandParameter(name, true));
         }
 
         public void AddStringParameter(string name, string value)
