@@ -155,7 +155,8 @@ namespace ComPowerShellAdapterLib.Tests
 
             IComPowerShellObject version = result.GetProperty("Version").AsObject;
             Assert.Equal(2, version.GetProperty("Minor").AsInteger);
-            Assert.Contains("Major", Enumerable.Range(0, version.GetPropertyNames().Count).Select(i => version.GetPropertyNames()[i]));
+            IComPowerShellPropertyNameList names = version.GetPropertyNames();
+            Assert.Contains("Major", Enumerable.Range(0, names.Count).Select(i => names[i]));
         }
 
         [Fact]
