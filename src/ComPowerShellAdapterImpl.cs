@@ -76,7 +76,17 @@ namespace ComPowerShellAdapterLib
                 rc.AddPSSnapIn(probe, out snapInException);
             }
             this.RunspaceInstance = RunspaceFactory.CreateRunspace(rc);
-            this.RunspaceInstance.Open();
+            try
+            {
+                this.RunspaceInstance.Open();
+            }
+            catch
+            {
+                // A runspace that failed to open is released here, as CloseRunSpace skips it.
+                this.RunspaceInstance.Dispose();
+                this.RunspaceInstance = null;
+                throw;
+            }
             // Set only after Open returns, so a failed open leaves the object uninitialized.
             this.RunspaceOpened = true;
         }

@@ -94,8 +94,10 @@ namespace ComPowerShellAdapterLib
 
         private PropertyInfo[] GetProperties()
         {
-            // Reflection runs again on every call. Nothing is cached.
-            return Obj.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
+            // Reflection runs again on every call. Nothing is cached. Indexers are left out, as
+            // they cannot be read without an index.
+            return Array.FindAll(Obj.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public),
+                property => property.GetIndexParameters().Length == 0);
         }
 
         #endregion

@@ -123,7 +123,7 @@ namespace ComPowerShellAdapterLib
         {
             throw new InvalidOperationException(
                 string.Format("Unable to cast property '{0}' with type '{1}' to the desired type.", 
-                    PropertyName, TypeName));
+                    PropertyName, Prop == null ? "null" : TypeName));
         }
     }
 }

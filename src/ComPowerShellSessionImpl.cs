@@ -96,11 +96,20 @@ namespace ComPowerShellAdapterLib
             }
             catch (Exception e)
             {
+                RunspaceInstance.Dispose();
                 throw new RunspaceOpenException(e);
             }
             // Open can return without throwing while the state is still not Opened. This check
-            // turns that into an exception.
-            EnsureOpened();
+            // turns that into an exception, and the runspace is released.
+            try
+            {
+                EnsureOpened();
+            }
+            catch
+            {
+                RunspaceInstance.Dispose();
+                throw;
+            }
         }
 
         private void OpenRunSpaceIfNeeded()

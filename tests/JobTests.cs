@@ -144,7 +144,7 @@ namespace ComPowerShellAdapterLib.Tests
         [Fact]
         public void ArrayAndNestedValuesAreRead()
         {
-            IComPowerShellObject result = RunScriptForOne("[pscustomobject]@{ Tags = @('a', 'b'); Version = [version]'1.2' }");
+            IComPowerShellObject result = RunScriptForOne("[pscustomobject]@{ Tags = @('a', 'b'); Version = [version]'1.2'; Name = 'disk' }");
 
             Assert.True(result.IsArrayProperty("Tags"));
             Assert.False(result.IsArrayProperty("Version"));
@@ -157,6 +157,8 @@ namespace ComPowerShellAdapterLib.Tests
             Assert.Equal(2, version.GetProperty("Minor").AsInteger);
             IComPowerShellPropertyNameList names = version.GetPropertyNames();
             Assert.Contains("Major", Enumerable.Range(0, names.Count).Select(i => names[i]));
+            IComPowerShellPropertyNameList textNames = result.GetProperty("Name").AsObject.GetPropertyNames();
+            Assert.Equal(new[] { "Length" }, Enumerable.Range(0, textNames.Count).Select(i => textNames[i]));
         }
 
         [Fact]
