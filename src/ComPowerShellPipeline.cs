@@ -110,7 +110,7 @@ namespace ComPowerShellAdapterLib
             var messageBuilder = new StringBuilder();
             var error = PipelineInstance.Error.Read();
             // Read returns AutomationNull.Value once the closed error stream is drained.
-            while (error != (object)AutomationNull.Value)
+            while (error != AutomationNull.Value)
             {
                 messageBuilder.AppendLine(error.ToString());
                 error = PipelineInstance.Error.Read();
