@@ -70,10 +70,10 @@ namespace ComPowerShellAdapterLib
         private void OpenRunSpace(string[] additionalSnapins)
         {
             RunspaceConfiguration rc = RunspaceConfiguration.Create();
-            foreach (string probe in additionalSnapins)
+            foreach (string additionalSnapin in additionalSnapins)
             {
                 PSSnapInException snapInException = null;
-                rc.AddPSSnapIn(probe, out snapInException);
+                rc.AddPSSnapIn(additionalSnapin, out snapInException);
             }
             this.RunspaceInstance = RunspaceFactory.CreateRunspace(rc);
             try
