@@ -26,8 +26,7 @@ namespace ComPowerShellAdapterLib
 
         public bool HasProperty(string propertyName)
         {
-            var properties = GetProperties();
-            foreach (var property in properties)
+            foreach (var property in GetProperties())
             {
                 // Name matching is case-sensitive and the first match wins.
                 if (property.Name.Equals(propertyName))
@@ -62,8 +61,7 @@ namespace ComPowerShellAdapterLib
         public IComPowerShellPropertyNameList GetPropertyNames()
         {
             List<string> names = new List<string>();
-            var props = GetProperties();
-            foreach (var prop in props)
+            foreach (var prop in GetProperties())
             {
                 // Properties holding null are left out, so every listed name can be fetched.
                 if (prop.GetValue(Obj, null) != null) names.Add(prop.Name);
@@ -77,8 +75,7 @@ namespace ComPowerShellAdapterLib
 
         private object GetPropertyInternal(string propertyName)
         {
-            var properties = GetProperties();
-            foreach (var property in properties)
+            foreach (var property in GetProperties())
             {
                 if (property.Name.Equals(propertyName))
                 {
