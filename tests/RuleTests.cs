@@ -7,7 +7,7 @@ using Xunit;
 namespace ComPowerShellAdapterLib.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on.
+    /// The rules the public calls rest on.
     /// </summary>
     public class RuleTests
     {
@@ -46,7 +46,7 @@ namespace ComPowerShellAdapterLib.Tests
         [Fact]
         public void IntegerAccessorsTakeUnsignedValuesAndWrap()
         {
-            IComPowerShellObject result = JobTests.RunScriptForOne("[pscustomobject]@{ U = [uint32]3000000000; UL = [uint64]::MaxValue }");
+            IComPowerShellObject result = ComClientTests.RunScriptForOne("[pscustomobject]@{ U = [uint32]3000000000; UL = [uint64]::MaxValue }");
             Assert.Equal(-1294967296, result.GetProperty("U").AsInteger);
             Assert.Equal(-1L, result.GetProperty("UL").AsLongInteger);
         }
@@ -54,7 +54,7 @@ namespace ComPowerShellAdapterLib.Tests
         [Fact]
         public void PlainAndArrayReadersRejectTheOtherKind()
         {
-            IComPowerShellObject result = JobTests.RunScriptForOne(
+            IComPowerShellObject result = ComClientTests.RunScriptForOne(
                 "[pscustomobject]@{ Tags = @('a'); Name = 'n'; Pair = [Tuple]::Create([object[]]@('a'), 'n') }");
             Assert.Throws<InvalidOperationException>(() => result.GetProperty("Tags"));
             Assert.Throws<InvalidOperationException>(() => result.GetArrayProperty("Name"));

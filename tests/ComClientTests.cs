@@ -9,9 +9,9 @@ using Xunit;
 namespace ComPowerShellAdapterLib.Tests
 {
     /// <summary>
-    /// One test for each job of the library, made as a COM client makes it, on the real engine.
+    /// One test for each public call of the library, made as a COM client makes it, on the real engine.
     /// </summary>
-    public class JobTests
+    public class ComClientTests
     {
         #region Helpers
 
